@@ -1,0 +1,29 @@
+using System.ComponentModel;
+
+using System.IO.Ports;
+
+namespace MBTcpClient
+{
+    public static class BeepUtility
+    {
+        public const int MB_ICONEXCLAMATION = 0x30;
+        public const int MB_ICOOK = 0;
+        public static void Beep(bool isError)
+        {
+            if (!isError)
+            {
+                if (!NativeMethods.MessageBeep(MB_ICOOK))
+                {
+                    throw new Win32Exception();
+                }
+            }
+            else
+            {
+                if (!NativeMethods.MessageBeep(MB_ICONEXCLAMATION))
+                {
+                    throw new Win32Exception();
+                }
+            }
+        }
+    }
+}
