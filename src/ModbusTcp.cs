@@ -161,7 +161,7 @@ namespace MBTcpClient
             {
                 //Write Response Fixed at 6+6 bytes
                 if (rxdata.Length != 12) return Exception_Codes.WriteFault;
-                for (int i = 9; i < 12; i++)
+                for (int i = 8; i < 12; i++)
                 {
                     if (rxdata[i] != txdata[i]) return Exception_Codes.WriteFault;
                 }
