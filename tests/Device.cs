@@ -57,7 +57,8 @@ namespace MBTcpClient.Tests
                     stream.Read(buffer, 0, buffer.Length);
                     if (reply != null)
                     {
-                        stream.Write(Bytes(reply), 0, Bytes(reply).Length);
+                        byte[] data = Bytes(reply);
+                        stream.Write(data, 0, data.Length);
                         stream.ReadTimeout = 5000;
                         try { stream.Read(buffer, 0, buffer.Length); } catch (IOException) { }
                     }
