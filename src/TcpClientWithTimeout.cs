@@ -38,8 +38,7 @@ namespace MBTcpClient
         //检测连接是否在使用中
         bool busy = false;
         /// <summary>
-        /// Write sets busy true on entry and sets it back to false only on the paths that return
-        /// null.
+        /// Write sets busy true on entry and sets it back to false when it returns or throws.
         /// </summary>
         public bool Busy
         {
@@ -127,10 +126,19 @@ namespace MBTcpClient
         {
             busy = true;  //标记正在使用连接
             //连接设备
-            if (!connected)
+            // A connect that timed out can still set connected on the helper thread, with no stream.
+            if (!connected || stream == null)
             {
                 // Errors from Connect are outside the try below, so they propagate out of Write.
-                Connect(); // may throw TimeoutException
+                try
+                {
+                    Connect(); // may throw TimeoutException
+                }
+                catch
+                {
+                    busy = false;
+                    throw;
+                }
             }
             if (connected)
             {
@@ -162,6 +170,7 @@ namespace MBTcpClient
                     }
                     
                     //如果结果反悔为null则数据已经不正常了
+                    this.busy = false;
                     return bytes;
                 }
                 catch

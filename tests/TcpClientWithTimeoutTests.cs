@@ -1,3 +1,4 @@
+using System.Net.Sockets;
 using Xunit;
 
 namespace MBTcpClient.Tests
@@ -16,6 +17,19 @@ namespace MBTcpClient.Tests
                 client.Close();
                 Assert.False(client.Connected);
                 Assert.Equal(InputRead, Device.Hex(client.Write(ReadInput)));
+            }
+        }
+
+        [Fact]
+        public void IsNotBusyOnceARequestEndsOrFails()
+        {
+            foreach (int port in new[] { Device.TcpPort, Device.Answer(null), Device.FreePort() })
+            {
+                using (TcpClientWithTimeout client = new TcpClientWithTimeout("127.0.0.1", port, 3000))
+                {
+                    try { client.Write(ReadInput); } catch (SocketException) { }
+                    Assert.False(client.Busy);
+                }
             }
         }
 
