@@ -52,6 +52,7 @@ namespace MBTcpClient
             _port = port;
             UnitId = Unit_Id;
             tcpClient = new TcpClientWithTimeout(_hostname, _port, 10000);  //10秒連線timeout
+            tcpClient.AsRTU = RTU;
         }
 
         //檢查通訊回應錯誤型態

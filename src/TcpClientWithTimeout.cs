@@ -34,6 +34,11 @@ namespace MBTcpClient
         /// </summary>
         protected Exception exception;
         protected NetworkStream stream;
+        /// <summary>
+        /// True for RTU over TCP, whose reply length follows from its function code; false for
+        /// Modbus TCP, whose header gives the length.
+        /// </summary>
+        public bool AsRTU;
 
         //检测连接是否在使用中
         bool busy = false;
@@ -154,9 +159,16 @@ namespace MBTcpClient
                     // A read that gets no data within 5000 ms throws IOException, which the catch
                     // turns into Close and a null result.
                     stream.ReadTimeout = 5000;
-                    // Adds 45 ms to every request before the single read.
+                    // Adds 45 ms to every request before the first read.
                     Thread.Sleep(45);  //确保接收到完整数据,应答最长超时30ms
                     Int32 readCount = stream.Read(buffer, 0, buffer.Length);
+                    // A reply can come in several segments, so reading goes on until all of it is in.
+                    while (readCount > 0 && readCount < ReplyLength(buffer, readCount))
+                    {
+                        Int32 count = stream.Read(buffer, readCount, buffer.Length - readCount);
+                        if (count == 0) break;
+                        readCount += count;
+                    }
 
                     // A count of 0 means the peer closed, so bytes stays null. For example, a
                     // count of 12 copies 12 bytes into a new array.
@@ -188,6 +200,21 @@ namespace MBTcpClient
             }
         }
         
+        /// <summary>
+        /// The length of the whole reply once count bytes of it are in, or of the part that tells it.
+        /// </summary>
+        private Int32 ReplyLength(byte[] reply, Int32 count)
+        {
+            if (!AsRTU)
+            {
+                return count < 6 ? 6 : 6 + ((reply[4] << 8) | reply[5]);
+            }
+            if (count < 3) return 3;
+            if ((reply[1] & 0x80) > 0) return 5;
+            if (reply[1] == 5 || reply[1] == 6 || reply[1] == 15 || reply[1] == 16) return 8;
+            return reply[2] + 5;
+        }
+
         /// <summary>
         /// Bounds the blocking connect by joining for _timeout_milliseconds. With 3000, an
         /// unanswered host gives TimeoutException after 3 s. A refused connection ends the helper

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -41,8 +42,8 @@ namespace MBTcpClient.Tests
         }
 
         /// <summary>
-        /// Serves one connection: reads one request and answers it with reply, or closes at once when
-        /// reply is null.
+        /// Serves one connection: reads one request and answers it with reply, sending the parts split
+        /// by | 200 ms apart, or closes at once when reply is null.
         /// </summary>
         public static int Answer(string reply)
         {
@@ -57,8 +58,12 @@ namespace MBTcpClient.Tests
                     stream.Read(buffer, 0, buffer.Length);
                     if (reply != null)
                     {
-                        byte[] data = Bytes(reply);
-                        stream.Write(data, 0, data.Length);
+                        foreach (string part in reply.Split('|'))
+                        {
+                            byte[] data = Bytes(part.Trim());
+                            stream.Write(data, 0, data.Length);
+                            Thread.Sleep(200);
+                        }
                         stream.ReadTimeout = 5000;
                         try { stream.Read(buffer, 0, buffer.Length); } catch (IOException) { }
                     }

@@ -43,6 +43,17 @@ namespace MBTcpClient.Tests
             }
         }
 
+        [Theory]
+        [InlineData(false, "00 01 00 00 00 07 | 01 03 04 00 05 00 06")]
+        [InlineData(true, "01 03 | 04 00 05 00 06 00 00")]
+        public void ReadsAReplyThatComesInParts(bool rtu, string reply)
+        {
+            using (ModbusTcp modbus = new ModbusTcp("127.0.0.1", Device.Answer(reply), 1, rtu))
+            {
+                Assert.Equal(new ushort[] { 5, 6 }, modbus.Read_Holding_Registers(0, 2));
+            }
+        }
+
         [Fact]
         public void RtuFrameEndsWithItsCrc()
         {

@@ -39,6 +39,7 @@ namespace MBTcpClient.Tests
             using (TcpClientWithTimeout client = new TcpClientWithTimeout("127.0.0.1", Device.FreePort(), 3000))
             {
                 Assert.Equal(InputRead, Device.Hex(client.Write(ReadInput, "127.0.0.1", Device.TcpPort)));
+                client.AsRTU = true;
                 byte[] rtuReply = client.Write(Device.Bytes("01 04 00 00 00 01 31 CA"), "127.0.0.1", Device.RtuPort);
                 Assert.StartsWith("01 04 02 00 01", Device.Hex(rtuReply));
             }
