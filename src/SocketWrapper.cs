@@ -53,9 +53,18 @@ namespace MBTcpClient
         /// <returns></returns>
         public byte[] Read(Int32 length)
         {
-            // The returned array is always exactly length bytes long, whatever Receive delivers.
+            // Receive can deliver fewer bytes than asked, so it is called until length bytes are in.
             byte[] bytes = new byte[length];
-            socket.Receive(bytes);
+            Int32 received = 0;
+            while (received < length)
+            {
+                Int32 count = socket.Receive(bytes, received, length - received, SocketFlags.None);
+                if (count == 0)
+                {
+                    throw new EndOfStreamException();  // the peer closed before length bytes came
+                }
+                received += count;
+            }
             Log("Receive:", bytes);
             return bytes;
         }

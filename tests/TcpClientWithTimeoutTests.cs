@@ -34,6 +34,17 @@ namespace MBTcpClient.Tests
         }
 
         [Fact]
+        public void SocketWrapperReadsAllTheBytesAskedFor()
+        {
+            using (SocketWrapper socket = new SocketWrapper("127.0.0.1", Device.Answer("00 01 | 02 03"), 3000))
+            {
+                socket.Connect();
+                socket.Write(ReadInput);
+                Assert.Equal("00 01 02 03", Device.Hex(socket.Read(4)));
+            }
+        }
+
+        [Fact]
         public void WriteToAnotherHostOrPortSwitchesTheLink()
         {
             using (TcpClientWithTimeout client = new TcpClientWithTimeout("127.0.0.1", Device.FreePort(), 3000))
