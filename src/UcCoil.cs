@@ -61,12 +61,12 @@ namespace MBTcpClient
         /// Null when the parameterless constructor is used, in which case a click only marks the
         /// change.
         /// </summary>
-        Button btnWrtie = null;
+        Button btnWrite = null;
         public UcCoil(Button btn)
         {
             InitializeComponent();
             Value = false;
-            btnWrtie = btn;       
+            btnWrite = btn;       
         }
 
         public Boolean Value
@@ -113,9 +113,9 @@ namespace MBTcpClient
                     pic.Tag = "OFF";
                 }
                 this.BackColor = Color.AliceBlue;
-                if (btnWrtie != null)
+                if (btnWrite != null)
                 {
-                    btnWrtie.Enabled = true;
+                    btnWrite.Enabled = true;
                 }
             }
         }

@@ -18,19 +18,19 @@ namespace MBTcpClient
         {
             InitializeComponent();
         }
-        Button btnWrtie = null;
-        Button btnReadWrtie = null;
+        Button btnWrite = null;
+        Button btnReadWrite = null;
         public UcRegister(Button btn)
         {
             InitializeComponent();
-            btnWrtie = btn;
+            btnWrite = btn;
         }
 
         public UcRegister(Button btn, Button btnrw)
         {
             InitializeComponent();
-            btnWrtie = btn;
-            btnReadWrtie = btnrw;
+            btnWrite = btn;
+            btnReadWrite = btnrw;
         }
 
         /// <summary>
@@ -129,14 +129,14 @@ namespace MBTcpClient
         private void numR0_ValueChanged(object sender, EventArgs e)
         {
             this.BackColor = Color.AliceBlue;
-            if (btnWrtie != null && !holdChange)
+            if (btnWrite != null && !holdChange)
             {
-                btnWrtie.Enabled = true;
+                btnWrite.Enabled = true;
             }
 
-            if (btnReadWrtie != null && !holdChange)
+            if (btnReadWrite != null && !holdChange)
             {
-                btnReadWrtie.Enabled = true;
+                btnReadWrite.Enabled = true;
             }
         }
 
