@@ -319,7 +319,7 @@ namespace MBTcpClient
             }
             return (err == Exception_Codes.OK);
         }
-        public bool Preset_Multiple_Regs(ushort CoilAddr, short Len, ushort[] data)
+        public bool Preset_Multiple_Regs(ushort RegAddr, short Len, ushort[] data)
         {
             if (data == null || data.Length < Len)
             {
@@ -328,8 +328,8 @@ namespace MBTcpClient
             }
             byte[] vals = new byte[6 + (Len * 2)];
             vals[0] = 16;
-            vals[1] = (byte)(CoilAddr >> 8);
-            vals[2] = (byte)(CoilAddr & 0xFF);
+            vals[1] = (byte)(RegAddr >> 8);
+            vals[2] = (byte)(RegAddr & 0xFF);
             vals[3] = (byte)(Len >> 8);
             vals[4] = (byte)(Len & 0xFF);
             vals[5] = (byte)(Len * 2);
@@ -450,9 +450,9 @@ namespace MBTcpClient
                 crcValue ^= (UInt16)buf[k];
                 for (int i = 0; i < 8; i++)
                 {
-                    UInt16 TT = (UInt16)(crcValue & 0x0001);
+                    UInt16 lowBit = (UInt16)(crcValue & 0x0001);
                     crcValue >>= 1;
-                    if (TT > 0)
+                    if (lowBit > 0)
                         crcValue ^= 0xA001;
                 }
             }
@@ -462,15 +462,15 @@ namespace MBTcpClient
         }
         private byte[] AddCrc(byte[] data)
         {
-            byte[] data1 = new byte[data.Length + 3];
+            byte[] frame = new byte[data.Length + 3];
 
-            data.CopyTo(data1,1);
-            data1[0] = UnitId;
+            data.CopyTo(frame,1);
+            frame[0] = UnitId;
 
-            UInt16 crc = ModCrc(data1, 0, data.Length+1, 0xFFFF);
-            data1[data.Length + 1] = (byte)(crc >> 8); 
-            data1[data.Length + 2] = (byte)(crc & 0x00FF);
-            return data1;
+            UInt16 crc = ModCrc(frame, 0, data.Length+1, 0xFFFF);
+            frame[data.Length + 1] = (byte)(crc >> 8); 
+            frame[data.Length + 2] = (byte)(crc & 0x00FF);
+            return frame;
         }
         /// <summary>
         /// 通訊TCP封包封裝
@@ -485,7 +485,7 @@ namespace MBTcpClient
             }
             else
             {
-                //Modubs_TCP
+                //Modbus_TCP
                 TransId++;
                 txdata = new byte[message.Length + 7];
                 txdata[0] = (byte)(TransId >> 8);
