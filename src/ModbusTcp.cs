@@ -74,7 +74,7 @@ namespace MBTcpClient
             //        15 強制多線圈; 
             //        16 Write Multiple registers.
             //        23 Read/Write Multiple registers
-            if ((byte)(rxdata[1] & 0x7F) != txdata[1]) return Exception_Codes.FunctionError;
+            if ((rxdata[1] & 0x7F) != txdata[1]) return Exception_Codes.FunctionError;
 
             //檢查資料內容是否正確
             if ((rxdata[1] & 0x80) > 0)               //錯誤訊息碼 0x80 marks exception
@@ -146,7 +146,7 @@ namespace MBTcpClient
             int l = ((rxdata[4] << 8) | rxdata[5]);
             if (rxdata.Length != l + 6) return Exception_Codes.DataLengthError;
             
-            if ((byte)(rxdata[7] & 0x7F) != txdata[7]) return Exception_Codes.FunctionError;
+            if ((rxdata[7] & 0x7F) != txdata[7]) return Exception_Codes.FunctionError;
             if ((rxdata[7] & 0x80) > 0)               //錯誤訊息碼 0x80 marks exception
             {
                 try
@@ -204,7 +204,7 @@ namespace MBTcpClient
             ushort[] data = new ushort[rxdata[i] / 2];
             for (int j = 0; j < data.Length; j++)
             {
-                data[j] = (ushort)(((int)rxdata[i + 1 + j * 2] << 8) | rxdata[i + 1 + j * 2 + 1]);
+                data[j] = (ushort)((rxdata[i + 1 + j * 2] << 8) | rxdata[i + 1 + j * 2 + 1]);
             }
             return data;
         }
@@ -271,8 +271,7 @@ namespace MBTcpClient
         }
         public bool Preset_Single_Register(ushort RegAddr, ushort value)
         {
-            ushort val = value;
-            Exception_Codes err = RWRegCoil(RegAddr, val, 6);
+            Exception_Codes err = RWRegCoil(RegAddr, value, 6);
             acknowledged = (err == Exception_Codes.ACKNOWLEDGE);
             if (err != Exception_Codes.OK)
             {
@@ -447,7 +446,7 @@ namespace MBTcpClient
         {
             for (int k = start; k < dataCrcLen + start; k++)
             {
-                crcValue ^= (UInt16)buf[k];
+                crcValue ^= buf[k];
                 for (int i = 0; i < 8; i++)
                 {
                     UInt16 lowBit = (UInt16)(crcValue & 0x0001);
