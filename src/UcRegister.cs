@@ -101,17 +101,17 @@ namespace MBTcpClient
             set
             {
                 holdChange = true;
-                int min = value;
+                int shown = value;
                 if (!UnsignedMode)   //如果是有符号模式，则按有符号数显示
                 {
                     // For example, 65535 becomes (short) -1, so signed mode shows -1.
-                    min = (short)value;
+                    shown = (short)value;
                 }
-                    // A value outside the current range leaves the display unchanged.
-                    if(min >= this.numR0.Minimum && min<=this.numR0.Maximum)
-                    {
-                     this.numR0.Value = min;
-                    }
+                // A value outside the current range leaves the display unchanged.
+                if(shown >= this.numR0.Minimum && shown<=this.numR0.Maximum)
+                {
+                    this.numR0.Value = shown;
+                }
                 holdChange = false;
             }
         }
