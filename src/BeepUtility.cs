@@ -1,7 +1,5 @@
 using System.ComponentModel;
 
-using System.IO.Ports;
-
 namespace MBTcpClient
 {
     public static class BeepUtility

@@ -8,10 +8,8 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
-using System.Net.NetworkInformation;
 
 namespace MBTcpClient
 {

@@ -8,9 +8,6 @@
 using System;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using System.Windows.Forms.Layout;
-using System.Drawing.Design;
-using System.Drawing.Imaging;
 
 namespace MBTcpClient
 { 
