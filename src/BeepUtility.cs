@@ -5,12 +5,12 @@ namespace MBTcpClient
     public static class BeepUtility
     {
         public const int MB_ICONEXCLAMATION = 0x30;
-        public const int MB_ICOOK = 0;
+        public const int MB_OK = 0;
         public static void Beep(bool isError)
         {
             if (!isError)
             {
-                if (!NativeMethods.MessageBeep(MB_ICOOK))
+                if (!NativeMethods.MessageBeep(MB_OK))
                 {
                     throw new Win32Exception();
                 }
